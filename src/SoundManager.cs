@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SoundManager : MonoBehaviour {
 
-	private void start () {
+	private void Start () {
 		print("sound manager");
 		setUpAudio();
 	}

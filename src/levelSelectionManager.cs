@@ -9,8 +9,8 @@ using UnityEngine.UI;
 public class levelSelectionManager : MonoBehaviour
 {
 	/// <summary>
-	/// Index is level number minus 2 on both screens, so the second screen's array needs at least
-	/// 19 entries for levels 11 to 20.
+	/// Index is level number minus 2 on the first screen (levels 2 to 10) and minus 11 on the
+	/// second (levels 11 to 20).
 	/// </summary>
 	public Image[] lockImages;
 	
@@ -75,7 +75,7 @@ public class levelSelectionManager : MonoBehaviour
 		} else {
 			for (int i = 11; i <= 20; i++) {
 				if (PlayerPrefs.HasKey ("level " + i) && PlayerPrefs.GetInt ("level " + i) == 1) {
-					lockImages [i - 2].enabled = false;
+					lockImages [i - 11].enabled = false;
 				}
 			}
 		}

@@ -130,9 +130,9 @@ public class mainMenuManager : MonoBehaviour
 		} 
 		else 
 		{
-			// First run defaults sound to on, but isSound stays false and icons are left as set in
-			// the scene, so the first toggle press stores on again.
+			// First run defaults sound to on; icons are left as set in the scene.
 			PlayerPrefs.SetInt ("sound", 1);
+			isSound = true;
 			this.audio.Play ();		
 		}
 	}

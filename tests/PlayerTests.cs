@@ -64,6 +64,28 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void MusicIsOnAtFirstRunTogglesFromTheFirstPressAndIsReadAtTheNextStart ()
+	{
+		Begin ();
+		mainMenuManager menu = Get<mainMenuManager> ();
+		Assert.Equal (1, PlayerPrefs.GetInt ("sound"));
+		Assert.True (menu.audio.isPlaying);
+		Play ("call toggleSound");
+		Assert.Equal (0, PlayerPrefs.GetInt ("sound"));
+		Assert.False (menu.audio.isPlaying);
+		Assert.True (menu.soundOff.enabled && !menu.soundOn.enabled);
+		Play ("call toggleSound");
+		Assert.Equal (1, PlayerPrefs.GetInt ("sound"));
+		Assert.True (menu.audio.isPlaying);
+		Assert.True (menu.soundOn.enabled && !menu.soundOff.enabled);
+		Play ("call toggleSound");
+		Player.Start ();
+		menu = Get<mainMenuManager> ();
+		Assert.False (menu.audio.isPlaying);
+		Assert.True (menu.soundOff.enabled && !menu.soundOn.enabled);
+	}
+
+	[Fact]
 	public void MainMenuOpensItsScreensTheStoreAndTheExitCanvas ()
 	{
 		Assert.Contains ("ad: AdMob.StartAdMob", Begin ("passed=3"));
@@ -99,6 +121,37 @@ public class PlayerTests
 		Assert.True (Get<instructionManager> ().audio.isPlaying);
 		Play ("key Escape");
 		Assert.Equal ("main menu", Scene);
+	}
+
+	[Fact]
+	public void LevelSelectionUnlocksNavigatesAndOpensALevelAfterItsBar ()
+	{
+		Begin ("level 3=1", "level 12=1", "level 20=1");
+		Play ("load level selection 1", "wait 0.1");
+		Assert.True (Find<Image> ("lock 11").enabled);
+		Assert.False (Find<Image> ("lock 12").enabled);
+		Assert.False (Find<Image> ("lock 20").enabled);
+		Play ("call ButtonPressed BackButton2");
+		Assert.Equal ("level selection", Scene);
+		Play ("call ButtonPressed NextButton", "call ButtonPressed BackButton");
+		Assert.Equal ("level selection", Scene);
+		Play ("call ButtonPressed back");
+		Assert.Equal ("main menu", Scene);
+		Play ("load level selection", "key Escape");
+		Assert.Equal ("main menu", Scene);
+		Play ("load level selection", "call ButtonPressed free roam");
+		Assert.Equal ("free roam", Scene);
+
+		Play ("load level selection", "wait 0.1", "call ButtonPressed Level2");
+		Assert.True (Find<Image> ("lock 2").enabled);
+		Assert.False (Find<Image> ("lock 3").enabled);
+		Assert.False (Find<Canvas> ("loading").enabled);
+		Play ("call ButtonPressed Level3", "wait 2");
+		Assert.True (Find<Canvas> ("loading").enabled);
+		Assert.False (Find<Canvas> ("levels").enabled);
+		Assert.True (Find<Slider> ("loading bar").value > 0);
+		Play ("wait 3.1");
+		Assert.Equal ("level 1-1", Scene);
 	}
 
 	[Fact]
@@ -361,5 +414,16 @@ public class PlayerTests
 		Play ("trigger arrow follow");
 		Assert.Null (GameObject.Find ("arrow"));
 		Assert.Contains ("scene: menu", Play ("trigger finish finish"));
+	}
+
+	[Fact]
+	public void SoundManagerPlaysItsSourceOnlyWithSoundOn ()
+	{
+		Begin ();
+		Play ("load menu", "add SoundManager", "wait 0.1");
+		Assert.True (Find<AudioSource> ("car").isPlaying);
+		Begin ("sound=0");
+		Assert.Contains ("no sound", Play ("load menu", "add SoundManager", "wait 0.1"));
+		Assert.False (Find<AudioSource> ("car").isPlaying);
 	}
 }
