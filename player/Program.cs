@@ -260,6 +260,9 @@ public static class Player
 			case "load":
 				Application.LoadLevel (rest);
 				break;
+			case "popup":
+				Popup (rest.Split (new[] { ' ' }, 3));
+				break;
 			case "show":
 				Show ();
 				break;
@@ -293,6 +296,8 @@ public static class Player
 					return;
 				}
 				value = integer;
+			} else if (parameters.Length == 1 && parameters [0].ParameterType == typeof(string)) {
+				value = arg;
 			} else if (parameters.Length == 1) {
 				GameObject button = GameObject.Find (arg);
 				value = button == null ? null : button.GetComponent<Button> ();
@@ -322,6 +327,37 @@ public static class Player
 			car.SendMessage ("OnTriggerEnter", other.GetComponent<Collider> () ?? other.AddComponent<Collider> ());
 		else
 			car.SendMessage (verb == "touch" ? "OnCollisionEnter" : "OnCollisionExit", new Collision { gameObject = other });
+	}
+
+	/// <summary>
+	/// Opens one of the library's popups through its Create, as a game would, and prints what it
+	/// reports through OnComplete.
+	/// </summary>
+	static void Popup (string[] words)
+	{
+		if (words.Length < 3) {
+			Console.WriteLine ("popup takes KIND TITLE MESSAGE");
+			return;
+		}
+		MNPopup popup = null;
+		switch (words [0]) {
+		case "android":
+			popup = MNAndroidMessage.Create (words [1], words [2]);
+			break;
+		case "ios":
+			popup = MNIOSMessage.Create (words [1], words [2]);
+			break;
+		case "wp8dialog":
+			popup = MNWP8Dialog.Create (words [1], words [2]);
+			break;
+		case "wp8message":
+			popup = MNWP8Message.Create (words [1], words [2]);
+			break;
+		default:
+			Console.WriteLine ("unknown popup: " + words [0]);
+			return;
+		}
+		popup.OnComplete += result => Console.WriteLine ("popup " + popup.name + ": " + result);
 	}
 
 	/// <summary>

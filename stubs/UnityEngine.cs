@@ -118,7 +118,6 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public AudioSource audio { get { return GetComponent<AudioSource> (); } }
 		public Camera camera { get { return GetComponent<Camera> (); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
 
 		public T GetComponent<T> () where T : Component
 		{
@@ -178,9 +177,10 @@ namespace UnityEngine
 		internal static void ResumeCoroutines ()
 		{
 			foreach (Routine routine in routines.ToArray ()) {
-				if (!routine.owner || Time.time >= routine.until)
-					routines.Remove (routine);
-				if (routine.owner && Time.time >= routine.until)
+				if (routine.owner && Time.time < routine.until)
+					continue;
+				routines.Remove (routine);
+				if (routine.owner)
 					Step (routine);
 			}
 		}
@@ -274,14 +274,16 @@ namespace UnityEngine
 		{
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += 1f / 60;
-			foreach (string message in new[] { "Start", "FixedUpdate", "Update" }) {
-				foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour> ()) {
-					if (!script || !script.enabled || script.started != (message != "Start"))
-						continue;
+			foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour> ()) {
+				if (script && script.enabled && !script.started) {
 					script.started = true;
-					script.Send (message);
+					script.Send ("Start");
 				}
 			}
+			foreach (string message in new[] { "FixedUpdate", "Update" })
+				foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour> ())
+					if (script && script.enabled && script.started)
+						script.Send (message);
 			MonoBehaviour.ResumeCoroutines ();
 			Input.keys.Clear ();
 			if (pending == null)

@@ -5,6 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
 /// <summary>
 /// The jobs of JOBS.md through the player's own scenes and commands. A level takes five seconds
 /// to start (carController.Start sleeps).
@@ -425,5 +427,29 @@ public class PlayerTests
 		Begin ("sound=0");
 		Assert.Contains ("no sound", Play ("load menu", "add SoundManager", "wait 0.1"));
 		Assert.False (Find<AudioSource> ("car").isPlaying);
+	}
+
+	[Fact]
+	public void AndroidAndIOSMessagesShowTheDialogAndReportYesOnTheDevicesAnswer ()
+	{
+		Begin ();
+		string output = Play ("popup android Saved Progress kept", "popup ios Rate Like it?", "call onPopUpCallBack 0");
+		Assert.Contains ("dialog: Saved: Progress kept [Ok]", output);
+		Assert.Contains ("dialog: Rate: Like it? [Ok]", output);
+		Assert.Contains ("popup AndroidPopUp: YES", output);
+		Assert.Null (GameObject.Find ("AndroidPopUp"));
+		Assert.Contains ("popup IOSPopUp: YES", Play ("call onPopUpCallBack 1"));
+		Assert.Null (GameObject.Find ("IOSPopUp"));
+	}
+
+	[Fact]
+	public void WP8DialogReportsYesOnOkAndNoOnCancelAndWP8MessageReportsYes ()
+	{
+		Begin ();
+		Assert.Contains ("popup WP8Dialog: YES", Play ("popup wp8dialog Quit Leave?", "call OnOkDel"));
+		Assert.Contains ("popup WP8Dialog: NO", Play ("popup wp8dialog Quit Leave?", "call OnCancelDel"));
+		Assert.Contains ("popup WP8Message: YES", Play ("popup wp8message Done Saved", "call onPopUpCallBack"));
+		Assert.Null (GameObject.Find ("WP8Message"));
+		Assert.Null (GameObject.Find ("WP8Dialog"));
 	}
 }
