@@ -132,7 +132,7 @@ public static class Player
 		m.buttonSound = Clip ("button", 0.2f);
 		m.cam = Cam ();
 		int first = screen * 10 - 9;
-		m.lockImages = Enumerable.Range (Math.Max (first, 2), screen * 10 - Math.Max (first, 2) + 1).Select (i => Add<Image> ("lock " + i)).ToArray ();
+		m.lockImages = Enumerable.Range (first, 10).Where (i => i > 1).Select (i => Add<Image> ("lock " + i)).ToArray ();
 		string[] others = screen == 1 ? new[] { "back", "free roam", "NextButton" } : new[] { "back", "free roam", "BackButton", "BackButton2" };
 		foreach (string button in Enumerable.Range (first, 10).Select (i => "Level" + i).Concat (others))
 			Add<Button> (button);
