@@ -268,18 +268,14 @@ namespace UnityEngine
 
 		/// <summary>
 		/// One frame: Start for new scripts, FixedUpdate and Update for enabled scripts on active
-		/// objects, coroutines, then a requested scene load.
+		/// objects, coroutines, then a requested scene load, whose scripts get Awake and Start before
+		/// the host's next tap.
 		/// </summary>
 		public static void RunFrame ()
 		{
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += 1f / 60;
-			foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour> ()) {
-				if (script && script.enabled && !script.started) {
-					script.started = true;
-					script.Send ("Start");
-				}
-			}
+			StartNewScripts ();
 			foreach (string message in new[] { "FixedUpdate", "Update" })
 				foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour> ())
 					if (script && script.enabled && script.started)
@@ -302,6 +298,17 @@ namespace UnityEngine
 			isLoadingLevel = false;
 			foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour> ())
 				script.Send ("Awake");
+			StartNewScripts ();
+		}
+
+		static void StartNewScripts ()
+		{
+			foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour> ()) {
+				if (script && script.enabled && !script.started) {
+					script.started = true;
+					script.Send ("Start");
+				}
+			}
 		}
 	}
 

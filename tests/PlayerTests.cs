@@ -317,7 +317,7 @@ public class PlayerTests
 	{
 		Begin ();
 		Level ();
-		Play ("roll 180", "wait 0.1");
+		Play ("roll 180");
 		Assert.Equal ("level failed - wrecked", Scene);
 		Assert.Equal (1, PlayerPrefs.GetInt ("passed"));
 		Play ("call retry", "wait 2");
