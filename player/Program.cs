@@ -48,7 +48,6 @@ public static class Player
 		do
 			Application.RunFrame ();
 		while (Application.loadedLevelName != "main menu");
-		Application.RunFrame ();
 	}
 
 	static T Add<T> (string name, string tag = "Untagged") where T : Component
