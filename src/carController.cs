@@ -77,9 +77,6 @@ public class carController : MonoBehaviour {
 	void Start () {
 		Time.timeScale = 1;
 		AdMob.StopAdMob();
-		// Blocks the main thread for five seconds before any setup, so the scene is frozen that
-		// long on load.
-		System.Threading.Thread.Sleep(5000);
 		print (Application.loadedLevelName);
 		setUpAudio();
 		// Physics.gravity is global, so this value stays in force for later scenes too.

@@ -8,8 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of JOBS.md through the player's own scenes and commands. A level takes five seconds
-/// to start (carController.Start sleeps).
+/// The jobs of JOBS.md through the player's own scenes and commands.
 /// </summary>
 public class PlayerTests
 {
@@ -168,7 +167,9 @@ public class PlayerTests
 	public void DrivingControlsSetTorqueSteeringAndFriction ()
 	{
 		Begin ();
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew ();
 		carController car = Level ();
+		Assert.True (clock.ElapsedMilliseconds < 5000, "the level froze while opening");
 		Play ("call verticalInput 1");
 		Assert.Equal (28, car.wheelBR.motorTorque, 3);
 		Assert.Equal (0, car.wheelBL.brakeTorque);
