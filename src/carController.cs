@@ -476,7 +476,6 @@ public class carController : MonoBehaviour {
 						// its side.
 						float angle=Vector3.Dot(car.transform.up,Vector3.up);
 			if (angle<-0.75) {//check if the car is upside down
-					float velocity2 = car.rigidbody.velocity.magnitude;
 					print ("upside down");
 					Application.LoadLevel ("level failed - wrecked");
 			}
@@ -484,8 +483,8 @@ public class carController : MonoBehaviour {
 			// On its side, below 10 units per second, counts as a wreck; a faster car is still
 			// allowed to roll back.
 			if(angle<0.3 && angle>-0.3){
-				float velocity3 = car.rigidbody.velocity.magnitude;
-				if(velocity3<10){
+				float speed = car.rigidbody.velocity.magnitude;
+				if(speed<10){
 					print ("side crash");
 					showGameOverAd();
 					Application.LoadLevel ("level failed - wrecked");
