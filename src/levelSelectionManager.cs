@@ -29,7 +29,7 @@ public class levelSelectionManager : MonoBehaviour
 	/********** Loading bar **********/
 	public Slider loadingBar;
 	/// <summary>
-	/// Advanced by period on each loading-bar step but never read in the shown code.
+	/// Advanced by period on each loading-bar step but never read.
 	/// </summary>
 	private float nextActionTime;
 	private float period;

@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of JOBS.md through the player's own scenes and commands.
+/// Each of the game's features through the player's own scenes and commands.
 /// </summary>
 public class PlayerTests
 {
